@@ -7,14 +7,14 @@ public class DebugDisplay : MonoBehaviour
     public KeyCode toggleKey = KeyCode.F3;
     
     public GameObject player;
-    private SimplePlayerController playerController;
+    private Player2DController playerController;
     private Animator playerAnimator;
 
     void Start()
     {
         if (player != null)
         {
-            playerController = player.GetComponent<SimplePlayerController>();
+            playerController = player.GetComponent<Player2DController>();
             playerAnimator = player.GetComponent<Animator>();
         }
     }

@@ -43,8 +43,10 @@ public class EnemyStats : MonoBehaviour
         set
         {
             // Every write is clamped, so any drop to zero calls Die, even a direct assignment.
+            // A write while already at zero does not die again, so a kill pays its reward once.
+            float previousHP = currentHP;
             currentHP = Mathf.Clamp(value, 0f, maxHP);
-            if (currentHP <= 0f)
+            if (currentHP <= 0f && previousHP > 0f)
             {
                 Die();
             }

@@ -40,14 +40,18 @@ public static class Program
                 {
                     return false;
                 }
-                KeyCode[] keys = words.Skip(2).Select(w => Enum.TryParse(w, true, out KeyCode key) && Enum.IsDefined(key) ? key : (KeyCode)(-1)).ToArray();
-                if (keys.Any(k => !Enum.IsDefined(k)))
+                List<KeyCode> keys = new List<KeyCode>();
+                foreach (string word in words.Skip(2))
                 {
-                    return false;
+                    if (!Enum.TryParse(word, true, out KeyCode key) || !Enum.IsDefined(key))
+                    {
+                        return false;
+                    }
+                    keys.Add(key);
                 }
                 for (int i = 0; i < frames; i++)
                 {
-                    Engine.Frame(i == 0, keys);
+                    Engine.Frame(i == 0, keys.ToArray());
                 }
                 return true;
             case "click":

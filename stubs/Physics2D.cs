@@ -11,9 +11,8 @@ namespace UnityEngine
         public float gravityScale = 1f;
         public bool freezeRotation;
 
-        // The stand-in's bodies weigh 1.
-        public void AddForce(Vector2 force, ForceMode2D mode) =>
-            linearVelocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
+        // src/ pushes only with impulses, and the stand-in's bodies weigh 1.
+        public void AddForce(Vector2 force, ForceMode2D mode) => linearVelocity += force;
     }
 
     public abstract class Collider2D : Component

@@ -204,8 +204,7 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force,
-        Impulse
+        Impulse = 1
     }
 
     public enum CursorMode

@@ -18,6 +18,8 @@ public class Player2DController : MonoBehaviour
     private Vector2 lastDirection = Vector2.down;
     private Vector2 rawInput;
     private Vector2 smoothedInput;
+    private bool hasExternalInput;
+    private float runMultiplier = 1f;
 
     void Start()
     {
@@ -38,11 +40,16 @@ public class Player2DController : MonoBehaviour
     /// </summary>
     void Update()
     {
-        // Get raw input
-        rawInput = new Vector2(
-            Input.GetAxisRaw("Horizontal"),
-            Input.GetAxisRaw("Vertical")
-        );
+        // Get raw input, unless SetMovement has given it for this frame
+        if (!hasExternalInput)
+        {
+            rawInput = new Vector2(
+                Input.GetAxisRaw("Horizontal"),
+                Input.GetAxisRaw("Vertical")
+            );
+            runMultiplier = 1f;
+        }
+        hasExternalInput = false;
         
         // Smooth input to prevent jerky motion
         smoothedInput = Vector2.Lerp(smoothedInput, rawInput, Time.deltaTime * inputSmoothing);
@@ -61,11 +68,11 @@ public class Player2DController : MonoBehaviour
         {
             // Normalized input gives full moveSpeed once past the deadzone, whatever the smoothed
             // magnitude. A velocity needs no deltaTime, while the Translate fallback does.
-            rb.linearVelocity = normalizedInput * moveSpeed;
+            rb.linearVelocity = normalizedInput * moveSpeed * runMultiplier;
         }
         else
         {
-            transform.Translate(normalizedInput * moveSpeed * Time.deltaTime);
+            transform.Translate(normalizedInput * moveSpeed * runMultiplier * Time.deltaTime);
         }
     }
     
@@ -145,13 +152,15 @@ public class Player2DController : MonoBehaviour
     public void SetMovement(Vector2 direction, bool isRunning = false)
     {
         // For external control (AI, cutscenes, etc.)
+        // It stands in for the axes in the next Update; call it each frame to keep control.
         rawInput = direction;
+        hasExternalInput = true;
+        runMultiplier = 1f;
         
         if (isRunning)
         {
-            // moveSpeed is multiplied in place, so each running call compounds: two calls starting
-            // from 5 give 11.25.
-            moveSpeed *= 1.5f;
+            // Running is 1.5 times moveSpeed for this movement; moveSpeed itself is left as set.
+            runMultiplier = 1.5f;
         }
     }
     

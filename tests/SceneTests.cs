@@ -47,6 +47,16 @@ public class SceneTests
         Assert.InRange(Param("MoveX"), 0.0001f, 0.2f);
         Assert.Equal(0f, Param("MoveY"));
         Assert.Equal(Vector2.zero, Get<Rigidbody2D>("Player").linearVelocity);
+
+        // SetMovement stands in for the axes, and running does not compound.
+        Player2DController controller = Get<Player2DController>("Player");
+        for (int i = 0; i < 20; i++)
+        {
+            controller.SetMovement(Vector2.down, true);
+            Run("hold 1");
+        }
+        Assert.Equal(-7.5f, Get<Rigidbody2D>("Player").linearVelocity.y, 3);
+        Assert.Equal(5f, controller.moveSpeed);
     }
 
     [Fact]

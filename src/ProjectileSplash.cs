@@ -30,6 +30,7 @@ public class ProjectileSplash : MonoBehaviour
 
     private Vector2 launchDirection;
     private float directDamage, splashDamage, projectileSpeed;
+    private bool spent;
 
     void Awake()
     {
@@ -109,6 +110,11 @@ public class ProjectileSplash : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
+        // Destroy waits for the end of the frame, so contacts after the first one that spends the
+        // projectile are ignored.
+        if (spent)
+            return;
+
         int otherLayerMask = 1 << other.gameObject.layer;
         bool hitEnemy = (enemyLayer & otherLayerMask) != 0;
         bool hitEnvironment = (environmentLayer & otherLayerMask) != 0;
@@ -117,11 +123,13 @@ public class ProjectileSplash : MonoBehaviour
         // deals no damage.
         if (hitEnvironment)
         {
+            spent = true;
             Destroy(gameObject);
             return;
         }
         if (!hitEnemy)
             return;
+        spent = true;
 
         Vector2 explosionPos = transform.position;
 

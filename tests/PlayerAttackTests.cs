@@ -34,4 +34,22 @@ public class PlayerAttackTests
         Assert.True(enemy == null, "the enemy survived");
         Assert.Equal(25f, Get<PlayerStats>("Player").CurrentEXP);
     }
+
+    [Fact]
+    public void AProjectileEnteringTwoEnemiesAtOnceHitsOnlyOnce()
+    {
+        Load("Battle");
+        Run("hold 40 D");
+        Run("hold 60");
+        EnemyStats first = Get<EnemyStats>("MeleeEnemy");
+        EnemyStats second = Object.Instantiate(first, first.transform.position, Quaternion.identity);
+
+        Run("hold 1 Space");
+        while (Projectiles() > 0)
+        {
+            Run("hold 1");
+        }
+        // One direct 8 and two splashes of 3.
+        Assert.Equal(86f, first.CurrentHP + second.CurrentHP);
+    }
 }

@@ -116,7 +116,7 @@ public class DebugDisplay : MonoBehaviour
         AnimatorStateInfo stateInfo = playerAnimator.GetCurrentAnimatorStateInfo(0);
         // Layer 0 is the base layer of the player's animator.
         GUI.Label(new Rect(20, yPos, 100, 20), "State:", textStyle);
-        GUI.Label(new Rect(120, yPos, 180, 20), stateInfo.IsName("Base Layer") ? "Base Layer" : stateInfo.ToString(), valueStyle);
+        GUI.Label(new Rect(120, yPos, 180, 20), stateInfo.IsName("Base Layer") ? "Base Layer" : stateInfo.shortNameHash.ToString(), valueStyle);
         yPos += 20;
 
         // Controls Section

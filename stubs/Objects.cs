@@ -271,6 +271,8 @@ namespace UnityEngine
     {
         // The stand-in has no animator controller, so no state is playing and no name matches.
         public bool IsName(string name) => false;
+
+        public int shortNameHash => 0;
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -142,7 +142,7 @@ public class ProjectileSplash : MonoBehaviour
         if (debugSplashRadius)
             DrawDebugCircle(explosionPos, splashRadius, debugDuration, debugSegments);
 
-        Collider2D[] hits = Physics2D.OverlapCircleAll(explosionPos, splashRadius, (int)enemyLayer);
+        Collider2D[] hits = Physics2D.OverlapCircleAll(explosionPos, splashRadius, enemyLayer);
         foreach (var hit in hits)
         {
             EnemyStats stats = hit.GetComponent<EnemyStats>();

@@ -203,7 +203,7 @@ public class BossAI2D : MonoBehaviour
         // pregătire / charge
         yield return new WaitForSeconds(meleeHitDelay);
 
-        // después de la delay, verifică dacă încă e aproape
+        // după delay, verifică dacă încă e aproape
         if (player != null && Vector2.Distance(transform.position, player.position) <= meleeRange)
         {
             PlayerStats ps = player.GetComponent<PlayerStats>();
